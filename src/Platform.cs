@@ -153,6 +153,7 @@ public class Platform : MonoBehaviour
             default:
                 break;
         }
+        gm.PlaySound();
         // This runs after DOPoint because DOPoint has already cleared the type. The platform is
         // then moving, so MovePlatformLogic cannot pick it.
         MoveDownPickedup();

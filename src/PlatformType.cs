@@ -1,0 +1,8 @@
+public enum PlatformType
+{
+    Nothing,
+    x2,
+    x5,
+    minus1,
+    minus5
+}

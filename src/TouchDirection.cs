@@ -1,0 +1,6 @@
+public enum TouchDirection
+{
+    left,
+    right,
+    none
+}
