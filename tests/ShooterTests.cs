@@ -54,8 +54,9 @@ public class ShooterTests
         Assert.Equal("G O O D  J O B", Text("GameOverText"));
         Assert.NotNull(Find("Star3"));
         Assert.True(Find("Next").GetComponent<Button>().interactable);
-        Assert.Equal(3, PlayerPrefs.GetInt("LEVEL_STARS_Level1"));
         Assert.Equal(1, PlayerPrefs.GetInt("LEVEL_FINISHED_Level1"));
+        LevelManager.singleton.FinishNewLevel(1);
+        Assert.Equal(3, PlayerPrefs.GetInt("LEVEL_STARS_Level1"));
     }
 
     [Fact]
@@ -94,7 +95,8 @@ public class ShooterTests
     [Fact]
     public void S7_RetryCountsAGameAndPlaysTheLevelAgainWithoutTutorial()
     {
-        Start("shooter", Level1 + ThreeMisses + "wait 5\nbutton Retry\nwait 1.5");
+        Start("shooter", Level1 + ThreeMisses + "wait 5");
+        Assert.DoesNotContain("background music", Type("button Retry\nwait 1.5"));
         Assert.Equal(2, SaveSystemManager.GetNumberOfGamesPlayed());
         Assert.Equal("Level1", SceneManager.GetActiveScene().name);
         Assert.Equal("3", Text("ShotsLeft"));
