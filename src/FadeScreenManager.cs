@@ -5,32 +5,13 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Fades the screen between scenes, kept across scenes. Other scripts reach it through singleton.
 /// </summary>
-public class FadeScreenManager : MonoBehaviour 
+public class FadeScreenManager : PersistentSingleton<FadeScreenManager>
 {
 	#region FIELDS SET THROUGH INSPECTOR
 	[Tooltip("The full-screen group that covers the scene change.")]
 	public CanvasGroup fadeCanvasGroup;
 	[Tooltip("Seconds of each fade, in and out.")]
 	public float fadeDuration = 0.5f;
-	#endregion
-
-	#region INTERNAL FIELDS
-	public static FadeScreenManager singleton {get; private set;}
-	#endregion
-
-	#region MONOBEHAVIOUR METHODS
-	private void Awake()
-	{
-		if (singleton == null)											//Initialize our singleton the first time and keep it across scenes
-		{
-			singleton = this;
-			DontDestroyOnLoad(gameObject);
-		}
-		else
-		{
-			Destroy(gameObject);
-		}
-	}
 	#endregion
 
 	//fades in, loads the scene, then fades out

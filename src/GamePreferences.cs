@@ -4,7 +4,7 @@ using UnityEngine;
 /// The game's preferences, set in the SplashScene and kept across scenes. Other scripts reach it
 /// through singleton.
 /// </summary>
-public class GamePreferences : MonoBehaviour 
+public class GamePreferences : PersistentSingleton<GamePreferences>
 {
 	#region FIELDS SET THROUGH INSPECTOR
 	[Tooltip("Show ads. Off: the project holds no ads service.")]
@@ -15,24 +15,5 @@ public class GamePreferences : MonoBehaviour
 	public bool ENABLE_RATE_BUTTON = true;
 	[Tooltip("The store address that the rate button opens.")]
 	public string URL_ANDROID_GAME = GameSettings.URL_ANDROID_GAME;
-	#endregion
-
-	#region INTERNAL FIELDS
-	public static GamePreferences singleton {get; private set;}
-	#endregion
-
-	#region MONOBEHAVIOUR METHODS
-	private void Awake()
-	{
-		if (singleton == null)											//Initialize our singleton the first time and keep it across scenes
-		{
-			singleton = this;
-			DontDestroyOnLoad(gameObject);
-		}
-		else
-		{
-			Destroy(gameObject);
-		}
-	}
 	#endregion
 }

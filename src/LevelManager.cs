@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 /// Knows the levels, the one being played and which are finished, kept across scenes. Other
 /// scripts reach it through singleton.
 /// </summary>
-public class LevelManager : MonoBehaviour 
+public class LevelManager : PersistentSingleton<LevelManager>
 {
 	#region FIELDS SET THROUGH INSPECTOR
 	[Tooltip("The scene names of the levels, in playing order.")]
@@ -15,23 +15,7 @@ public class LevelManager : MonoBehaviour
 	#endregion
 
 	#region INTERNAL FIELDS
-	public static LevelManager singleton {get; private set;}
 	public int currentLevelIndex = 0;
-	#endregion
-
-	#region MONOBEHAVIOUR METHODS
-	private void Awake()
-	{
-		if (singleton == null)											//Initialize our singleton the first time and keep it across scenes
-		{
-			singleton = this;
-			DontDestroyOnLoad(gameObject);
-		}
-		else
-		{
-			Destroy(gameObject);
-		}
-	}
 	#endregion
 
 	#region LEVEL METHODS

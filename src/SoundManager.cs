@@ -4,7 +4,7 @@ using UnityEngine;
 /// Plays the music and the sound effects of the levels, kept across scenes. Other scripts reach it
 /// through singleton.
 /// </summary>
-public class SoundManager : MonoBehaviour 
+public class SoundManager : PersistentSingleton<SoundManager>
 {
 	#region FIELDS SET THROUGH INSPECTOR
 	[Tooltip("The source that loops the music.")]
@@ -16,25 +16,6 @@ public class SoundManager : MonoBehaviour
 	public AudioClip gameOverSound;
 	public AudioClip gameWonSound;
 	public AudioClip buttonClickSound;
-	#endregion
-
-	#region INTERNAL FIELDS
-	public static SoundManager singleton {get; private set;}
-	#endregion
-
-	#region MONOBEHAVIOUR METHODS
-	private void Awake()
-	{
-		if (singleton == null)											//Initialize our singleton the first time and keep it across scenes
-		{
-			singleton = this;
-			DontDestroyOnLoad(gameObject);
-		}
-		else
-		{
-			Destroy(gameObject);
-		}
-	}
 	#endregion
 
 	#region SOUND METHODS
