@@ -77,6 +77,7 @@ public class JsonTests
         Assert.Equal("\"q\\\" b\\\\ s/ n\\n t\\t u\\u0001\"", json);
         Assert.Equal(text, JSON.Parse(json).Value);
         Assert.Equal("é/", JSON.Parse("\"\\u00e9\\/\"").Value);
+        Assert.Equal("1", JSON.Parse(JSON.Parse("{\"k\\\"\": 1}").ToJSON(0))["k\""].Value);
     }
 
     [Fact]

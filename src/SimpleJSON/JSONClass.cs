@@ -146,7 +146,7 @@ namespace SimpleJSON {
 			{
 				if (ret.Length > 3) ret += ", ";
 				ret += "\n" + s;
-				ret += string.Format("\"{0}\": {1}", N.Key, N.Value.ToJSON(prefix + 1));
+				ret += string.Format("\"{0}\": {1}", JSONNode.Escape(N.Key), N.Value.ToJSON(prefix + 1));
 			}
 			ret += "\n" + s + "}";
 			return ret;
