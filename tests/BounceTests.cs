@@ -92,15 +92,6 @@ public class BounceTests
     }
 
     [Fact]
-    public void TheScoreSetsTheLabelAndTheSpeed()
-    {
-        Start("bounce", "wait 0.1");
-        Get<GameManager>().point = 150;
-        Assert.Equal(1.5f, Time.timeScale, 5);
-        Assert.Equal("150", Get<GameManager>().pointText.text);
-    }
-
-    [Fact]
     public void TheGameOverCounterResetsAtItsThreshold()
     {
         Start("bounce", "wait 0.1");

@@ -14,7 +14,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1, drag, gravityScale = 1;
+        public float mass = 1, drag;
         internal Vector2 force;
         public void AddForce(Vector2 force) => this.force += force;
     }
@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             foreach (var b in Host.Live<Rigidbody2D>())
             {
-                b.velocity = (b.velocity + (gravity * b.gravityScale + b.force / b.mass) * dt) / (1 + b.drag * dt);
+                b.velocity = (b.velocity + (gravity + b.force / b.mass) * dt) / (1 + b.drag * dt);
                 b.force = Vector2.zero;
                 b.transform.position += (Vector3)(b.velocity * dt);
             }
