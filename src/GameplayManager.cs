@@ -308,7 +308,7 @@ public class GameplayManager : MonoBehaviour
 		//compute the completion rate of this level
 		float completionRate = 1f - (float)currentNumberOfProjectiles / (float)numberOfProjectilesForLevel;
 		int numberOfStars = 0;
-		if (completionRate > 0)
+		if (completionRate >= 0)
 		{
 			numberOfStars++;
 		}

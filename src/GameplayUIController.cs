@@ -162,8 +162,8 @@ public class GameplayUIController : MonoBehaviour
 				gameOverText.text = gameCompletedString;
 			}
 		}
-		//default values
-		continueButton.gameObject.SetActive(false);
+		//default values: no continue without the preferences
+		continueButton.gameObject.SetActive(GamePreferences.singleton != null && GamePreferences.singleton.ENABLE_UNITY_ADS);
 	}
 
 	//method that executes if we press the continue button

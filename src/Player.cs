@@ -112,7 +112,8 @@ public class Player : MonoBehaviour
                 GameOver();
             else
             {
-                hit.collider.GetComponentInParent<Platform>().DOPickedUp();
+                if (hit.collider != null)
+                    hit.collider.GetComponentInParent<Platform>().DOPickedUp();
                 GetComponent<Collider2D>().enabled = true;
             }
         }

@@ -30,6 +30,9 @@ public class SoundManagerr : MonoBehaviour
 
     private IEnumerator PlayGameOver(Action onCompleted)
     {
+        if (audioSource == null)
+            audioSource = GetComponent<AudioSource>();
+
         audioSource.Stop();
         audioSource.pitch = 1;
         audioSource.PlayOneShot(audioClipGameOver);

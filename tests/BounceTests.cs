@@ -66,6 +66,11 @@ public class BounceTests
         Assert.Equal(1, PlayerPrefs.GetInt("GAMEOVER_COUNT"));
         Assert.Contains("Best: 1", output);
         Assert.False(Get<GameManager>().isStarted);
+
+        Start("bounce", "wait 0.52\npress Space\nwait 0.1");
+        Find("Player").transform.position = new Vector3(5, 0);
+        Assert.DoesNotContain("Exception", Type("wait 1"));
+        Assert.True(Get<GameManager>().isStarted);
     }
 
     [Fact]

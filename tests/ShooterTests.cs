@@ -66,6 +66,7 @@ public class ShooterTests
         Capture(GameplayManager.singleton.GameWon);
         Assert.NotNull(Find("Star1"));
         Assert.Null(Find("Star2"));
+        Assert.Contains("Stars won: 1", Start("shooter", Level1 + "click 100 1000\nwait 0.6\nclick 1800 1000\nwait 0.6\n" + Hit));
     }
 
     [Fact]
@@ -85,9 +86,9 @@ public class ShooterTests
     {
         Start("shooter", Level1 + ThreeMisses + "wait 5");
         Assert.Contains("not active", Type("button Continue"));
-        var ui = GameplayUIController.singleton;
-        Capture(ui.UIButton_ContinueGame);
-        Capture(ui.UIButton_ContinueGame);
+        GamePreferences.singleton.ENABLE_UNITY_ADS = true;
+        Assert.DoesNotContain("not active", Type("button Retry\nwait 1.5\n" + ThreeMisses + "wait 5\nbutton Continue"));
+        Capture(GameplayUIController.singleton.UIButton_ContinueGame);
         Assert.Equal("1", Text("ShotsLeft"));
         Assert.Null(Find("GameOver"));
     }
