@@ -8,7 +8,8 @@ public class ShooterTests
 {
     const string Level1 = "wait 1.5\nbutton CloseTutorial\n";
     const string Hit = "click 960 493\nwait 3\n";
-    const string ThreeMisses = "click 100 1000\nwait 0.6\nclick 1800 1000\nwait 0.6\nclick 100 100\nwait 0.6\n";
+    const string TwoMisses = "click 100 1000\nwait 0.6\nclick 1800 1000\nwait 0.6\n";
+    const string ThreeMisses = TwoMisses + "click 100 100\nwait 0.6\n";
 
     static string Text(string name) => Find(name).GetComponent<Text>().text;
 
@@ -62,11 +63,11 @@ public class ShooterTests
     [Fact]
     public void StarsFollowTheShotsUsed()
     {
-        Start("shooter", Level1 + "click 100 1000\nwait 0.6\nclick 1800 1000\nwait 0.6");
+        Start("shooter", Level1 + TwoMisses);
         Capture(GameplayManager.singleton.GameWon);
         Assert.NotNull(Find("Star1"));
         Assert.Null(Find("Star2"));
-        Assert.Contains("Stars won: 1", Start("shooter", Level1 + "click 100 1000\nwait 0.6\nclick 1800 1000\nwait 0.6\n" + Hit));
+        Assert.Contains("Stars won: 1", Start("shooter", Level1 + TwoMisses + Hit));
     }
 
     [Fact]
