@@ -27,8 +27,7 @@ public class GameManager : MonoBehaviour
         {
             m_point = value;
             pointText.text = value.ToString();
-            float val = value * 1f; 
-            Time.timeScale = 1 + val / 300f;
+            Time.timeScale = 1 + value / 300f;
         }
     }
     

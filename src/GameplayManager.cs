@@ -127,7 +127,7 @@ public class GameplayManager : MonoBehaviour
 		int gamesPlayed = SaveSystemManager.GetNumberOfGamesPlayed();
 		// The tutorial shows only when the saved games-played count is exactly 1. While it is up,
 		// taps are ignored until SetTutorialOff.
-		isTutorialOn = gamesPlayed == 1 ? true : false;
+		isTutorialOn = gamesPlayed == 1;
 		GameplayUIController.singleton.SetTutorialPanel(isTutorialOn);
 		
 		if (SoundManager.singleton != null)
@@ -204,7 +204,7 @@ public class GameplayManager : MonoBehaviour
 	{
 		var shootedProjectile = Instantiate(projectile,
 											projectileStartPoint.position,
-											Quaternion.identity) as Projectile;				//create the projectile from the fiels and assign it to a new variable. We are spawning them in the gun start position
+											Quaternion.identity);				//create the projectile from the fiels and assign it to a new variable. We are spawning them in the gun start position
 		// The direction is normalized, so launch strength depends only on forceToApply and not on
 		// how far away the tap landed.
 		Vector3 directionToShoot = (positionToShoot - projectileStartPoint.position).normalized;//The direction is the difference between two positions
@@ -240,7 +240,7 @@ public class GameplayManager : MonoBehaviour
 		}
 		
 		finishedRotation = true;
-		LaunchProjectile(launchPosition);;
+		LaunchProjectile(launchPosition);
 	}
 	
 	//after we have run out of projectiles, we need to check if the player won the game
@@ -306,7 +306,7 @@ public class GameplayManager : MonoBehaviour
 		
 		//CHECK STARS FOR THE PLAYER
 		//compute the completion rate of this level
-		float completionRate = 1f - (float)currentNumberOfProjectiles / (float)numberOfProjectilesForLevel;
+		float completionRate = 1f - (float)currentNumberOfProjectiles / numberOfProjectilesForLevel;
 		int numberOfStars = 0;
 		if (completionRate >= 0)
 		{

@@ -41,14 +41,12 @@ public class InputTouch : MonoBehaviour
         {
             if (Application.isMobilePlatform || Application.isEditor)
             {
-                int tc = Input.touchCount;
-                if (tc > 0)
+                if (Input.touchCount > 0)
                 {
                     // Only the first touch is read, and the screen halves pick the side. Other
                     // phases, including Canceled, raise no event.
                     var touch = Input.GetTouch(0);
-                    var phase = touch.phase;
-                    switch (phase)
+                    switch (touch.phase)
                     {
                         case TouchPhase.Began:
                             if (touch.position.x < Screen.width / 2f)

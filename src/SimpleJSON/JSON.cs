@@ -1,5 +1,3 @@
-using SimpleJSON;
-
 namespace SimpleJSON
 {
     public static class JSON
