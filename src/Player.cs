@@ -108,7 +108,7 @@ public class Player : MonoBehaviour
             GetComponent<Collider2D>().enabled = false;
             var hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y + 1), -Vector2.up);
             // Missing a platform ends the run only once the score is above zero.
-            if ((gm.point > 0 && (hit == null || hit.collider == null)))
+            if (gm.point > 0 && hit.collider == null)
                 GameOver();
             else
             {
